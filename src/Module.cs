@@ -39,10 +39,12 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetVersionExA(_OSVERSIONINFOA* p0);
 
+	[DllImport("mfc140.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void AfxThrowOleException(int p0);
 
+	[DllImport("mfc140.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void AfxThrowMemoryException();
@@ -67,6 +69,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* AllocateMemory(uint p0);
 
+	[DllImport("msvcrt.dll", EntryPoint = "free")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void FreeMemory(void* p0);
@@ -83,6 +86,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int _filelength(int p0);
 
+	[DllImport("msvcrt.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void swab(sbyte* p0, sbyte* p1, int p2);
@@ -103,22 +107,27 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int MessageBoxA(HWND__* p0, sbyte* p1, sbyte* p2, uint p3);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int DestroyWindow(HWND__* p0);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int IsWindow(HWND__* p0);
 
+	[DllImport("gdi32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int DeleteObject(void* p0);
 
+	[DllImport("gdi32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetTextMetricsA(HDC__* p0, tagTEXTMETRICA* p1);
 
+	[DllImport("gdi32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* SelectObject(HDC__* p0, void* p1);
@@ -131,6 +140,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HFONT__* CreateFontA(int p0, int p1, int p2, int p3, int p4, uint p5, uint p6, uint p7, uint p8, uint p9, uint p10, uint p11, uint p12, sbyte* p13);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int ReleaseDC(HWND__* p0, HDC__* p1);
@@ -143,6 +153,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int MulDiv(int p0, int p1, int p2);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HDC__* GetDC(HWND__* p0);
@@ -199,6 +210,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int LoadStringA(HINSTANCE__* p0, uint p1, sbyte* p2, int p3);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int InvalidateRect(HWND__* p0, tagRECT* p1, int p2);
@@ -211,6 +223,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int SetForegroundWindow(HWND__* p0);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int ShowWindow(HWND__* p0, int p1);
@@ -223,18 +236,22 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int PostMessageA(HWND__* p0, uint p1, uint p2, int p3);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe uint CheckMenuItem(HMENU__* p0, uint p1, uint p2);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HMENU__* GetSystemMenu(HWND__* p0, int p1);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int SetWindowPos(HWND__* p0, HWND__* p1, int p2, int p3, int p4, int p5, uint p6);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetWindowLongA(HWND__* p0, int p1);
@@ -265,7 +282,7 @@ internal partial class Module
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int SendMessageTimeoutA(HWND__* p0, uint p1, uint p2, int p3, uint p4, uint p5, uint* p6);
+	public static extern unsafe int SendMessageTimeoutA(HWND__* p0, uint p1, uint p2, nint p3, uint p4, uint p5, uint* p6);
 
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
@@ -339,6 +356,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HWND__* SetCapture(HWND__* p0);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HWND__* GetCapture();
@@ -367,18 +385,22 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HMENU__* CreatePopupMenu();
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe int DefWindowProcA(HWND__* p0, uint p1, uint p2, int p3);
+	public static extern unsafe int DefWindowProcA(HWND__* p0, uint p1, uint p2, nint p3);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern void PostQuitMessage(int p0);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HWND__* CreateWindowExA(uint p0, sbyte* p1, sbyte* p2, uint p3, int p4, int p5, int p6, int p7, HWND__* p8, HMENU__* p9, HINSTANCE__* p10, void* p11);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe ushort RegisterClassA(tagWNDCLASSA* p0);
@@ -387,14 +409,17 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HICON__* LoadIconA(HINSTANCE__* p0, sbyte* p1);
 
+	[DllImport("gdi32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* GetStockObject(int p0);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int DispatchMessageA(tagMSG* p0);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetMessageA(tagMSG* p0, HWND__* p1, uint p2, uint p3);
@@ -403,6 +428,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int GetSystemMetrics(int p0);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe uint RegisterWindowMessageA(sbyte* p0);
@@ -819,7 +845,7 @@ internal partial class Module
 		HeaderOn = 1;
 	}
 
-	public static unsafe int HeaderWndProc(HWND__* Wnd, uint nMsg, uint wp, int lp)
+	public static unsafe int HeaderWndProc(HWND__* Wnd, uint nMsg, uint wp, nint lp)
 	{
 		switch (nMsg)
 		{

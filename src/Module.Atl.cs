@@ -1,0 +1,11 @@
+using System;
+using ATL;
+
+// Module: ATL's string data.
+internal partial class Module
+{
+	public static unsafe CStringData* ff(CStringData* data)
+	{
+		return data;
+	}
+}

@@ -1,0 +1,175 @@
+/* A stand-in for Windows, not Windows itself: the user32, gdi32, kernel32, msvcrt and mfc140 calls that
+   the FITS viewer makes, mapped in by src/App.config. Its screen is standard output, a line for each thing
+   that Windows would show; its mouse and keyboard are lines on standard input, one message a line:
+   HWND MSG WPARAM LPARAM, in decimal. Windows are handles 1, 2, 3 ..., other objects 1001, 1002 ... */
+#include <stdint.h>
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
+
+typedef intptr_t H;
+typedef int (*WNDPROC)(H, unsigned, unsigned, intptr_t);
+typedef struct { int left, top, right, bottom; } RECT;
+typedef struct { H hwnd; unsigned message, wParam; intptr_t lParam; unsigned time; int x, y; } MSG;
+typedef struct { unsigned style; WNDPROC proc; int extra[2]; H instance, icon, cursor, brush; const char *menu, *name; } WNDCLASSA;
+typedef struct { H hdc; int erase; RECT paint; int restore, incUpdate; char reserved[32]; } PAINTSTRUCT;
+typedef struct { int height, ascent, descent, internalLeading, externalLeading, averageWidth, rest[5]; char chars[9]; } TEXTMETRICA;
+
+static struct { char name[64]; WNDPROC proc; } classes[16];
+static int classCount;
+static char messageNames[16][64];
+static int messageNameCount;
+static struct { int alive, visible, dirty; WNDPROC proc; unsigned exStyle; int x, y, width, height; } windows[64];
+static int windowCount;
+enum { DC = 1, BITMAP, STOCK };
+static struct { int kind; H window, selected; int width, height; unsigned char *bits; } objects[256];
+static int quit, fromInput;
+
+__attribute__((constructor)) static void LineBuffered(void) { setvbuf(stdout, NULL, _IOLBF, 0); }
+
+static H NewObject(int kind, H window)
+{
+	int i = 0;
+	while (objects[i].kind) i++;
+	memset(&objects[i], 0, sizeof objects[i]);
+	objects[i].kind = kind;
+	objects[i].window = window;
+	return 1001 + i;
+}
+
+#define OBJECT(h) objects[(h) - 1001]
+
+int IsWindow(H w) { return w >= 1 && w <= windowCount && windows[w].alive; }
+
+static int Send(H w, unsigned message, unsigned wParam, intptr_t lParam)
+{
+	return IsWindow(w) && windows[w].proc ? windows[w].proc(w, message, wParam, lParam) : 0;
+}
+
+unsigned RegisterWindowMessageA(const char *name)
+{
+	int i = 0;
+	while (i < messageNameCount && strcmp(messageNames[i], name)) i++;
+	if (i == messageNameCount) strcpy(messageNames[messageNameCount++], name);
+	return 0xC000 + i;
+}
+
+unsigned short RegisterClassA(const WNDCLASSA *c)
+{
+	strcpy(classes[classCount].name, c->name);
+	classes[classCount].proc = c->proc;
+	return ++classCount;
+}
+
+H CreateWindowExA(unsigned exStyle, const char *className, const char *title, unsigned style, int x, int y, int width, int height, H parent, H menu, H instance, void *param)
+{
+	H w = ++windowCount;
+	windows[w].alive = 1;
+	windows[w].visible = windows[w].dirty = (style & 0x10000000) != 0;
+	windows[w].exStyle = exStyle;
+	windows[w].x = x;
+	windows[w].y = y;
+	windows[w].width = width;
+	windows[w].height = height;
+	for (int i = 0; i < classCount; i++)
+		if (!strcmp(classes[i].name, className)) windows[w].proc = classes[i].proc;
+	printf("window %ld created: \"%s\" (%s)\n", (long)w, title ? title : "", className);
+	Send(w, 1, 0, (intptr_t)param);
+	Send(w, 5, 0, height << 16 | width);
+	return w;
+}
+
+int ShowWindow(H w, int command)
+{
+	int was = windows[w].visible;
+	windows[w].visible = command != 0;
+	if (was != windows[w].visible) printf("window %ld %s\n", (long)w, was ? "hidden" : "shown");
+	windows[w].dirty |= windows[w].visible && !was;
+	return was;
+}
+
+int DestroyWindow(H w)
+{
+	if (!IsWindow(w)) return 0;
+	Send(w, 2, 0, 0);
+	windows[w].alive = windows[w].visible = 0;
+	printf("window %ld destroyed\n", (long)w);
+	return 1;
+}
+
+int DefWindowProcA(H w, unsigned message, unsigned wParam, intptr_t lParam)
+{
+	if (message == 16) DestroyWindow(w);
+	if (message == 15) windows[w].dirty = 0;
+	return 0;
+}
+
+void PostQuitMessage(int code) { quit = 1; }
+
+int GetMessageA(MSG *m, H w, unsigned first, unsigned last)
+{
+	char line[256];
+	long v[4];
+	memset(m, 0, sizeof *m);
+	if (quit) return 0;
+	for (H i = 1; i <= windowCount; i++)
+		if (windows[i].alive && windows[i].visible && windows[i].dirty && windows[i].proc)
+		{
+			m->hwnd = i;
+			m->message = 15;
+			return 1;
+		}
+	while (fgets(line, sizeof line, stdin))
+	{
+		memset(v, 0, sizeof v);
+		if (sscanf(line, "%ld %ld %ld %ld", &v[0], &v[1], &v[2], &v[3]) < 1) continue;
+		m->hwnd = v[0];
+		m->message = v[1];
+		m->wParam = v[2];
+		m->lParam = v[3];
+		fromInput = 1;
+		return 1;
+	}
+	return 0;
+}
+
+int DispatchMessageA(const MSG *m)
+{
+	int result = Send(m->hwnd, m->message, m->wParam, m->lParam);
+	if (fromInput) printf("-> %d\n", result);
+	fromInput = 0;
+	return result;
+}
+
+int InvalidateRect(H w, const RECT *r, int erase)
+{
+	windows[w].dirty |= windows[w].visible;
+	return 1;
+}
+
+H GetDC(H w) { return NewObject(DC, w); }
+
+int ReleaseDC(H w, H dc) { return OBJECT(dc).kind = 0, 1; }
+
+H GetStockObject(int i) { return NewObject(STOCK, 0); }
+
+H SelectObject(H dc, H object)
+{
+	H old = OBJECT(dc).selected;
+	OBJECT(dc).selected = object;
+	return old;
+}
+
+int GetTextMetricsA(H dc, TEXTMETRICA *metrics)
+{
+	memset(metrics, 0, sizeof *metrics);
+	metrics->height = 16;
+	metrics->averageWidth = 8;
+	return 1;
+}
+
+int DeleteObject(H object)
+{
+	free(OBJECT(object).bits);
+	return OBJECT(object).kind = 0, 1;
+}
