@@ -81,6 +81,16 @@ internal partial class Module
 		RegisterWindowClass("FitsHeader", HeaderProcedure);
 		MainWindow = CreateWindowExA(0u, AnsiText("FitsView"), AnsiText("FITS View"), 282001408u, 0, 0, 640, 480, null, null, null, null);
 		HeaderWindow = CreateWindowExA(0u, AnsiText("FitsHeader"), AnsiText("FITS Header"), 16711680u, 0, 0, 480, 240, null, null, null, null);
+		bBrighten = CreateButton("Brighten", 0, 1342177280u);
+		bDim = CreateButton("Dim", 100, 1342177280u);
+		bNormal = CreateButton("Normal", 200, 1342177280u);
+		bContrastUp = CreateButton("Contrast up", 300, 1342177280u);
+		bContrastDown = CreateButton("Contrast down", 400, 1342177280u);
+		if (args.Length > 0)
+		{
+			DoRead(args[0]);
+		}
+
 		tagMSG message;
 		while (GetMessageA(&message, null, 0u, 0u) != 0)
 		{
@@ -110,6 +120,12 @@ internal partial class Module
 		{
 			case 2u:
 				PostQuitMessage(0);
+				return 0;
+			case 15u:
+				OnPaint();
+				return 0;
+			case 273u:
+				OnCommand((HWND__*)lp);
 				return 0;
 		}
 

@@ -65,6 +65,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int DeleteGdiObject(CGdiObject* p0);
 
+	[DllImport("msvcrt.dll", EntryPoint = "malloc")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* AllocateMemory(uint p0);
@@ -74,14 +75,17 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void FreeMemory(void* p0);
 
+	[DllImport("msvcrt.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int _close(int p0);
 
+	[DllImport("msvcrt.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int read(int p0, void* p1, uint p2);
 
+	[DllImport("msvcrt.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern int _filelength(int p0);
@@ -91,10 +95,12 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void swab(sbyte* p0, sbyte* p1, int p2);
 
+	[DllImport("msvcrt.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe double atof(sbyte* p0);
 
+	[DllImport("msvcrt.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int atoi(sbyte* p0);
@@ -103,6 +109,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int strcmp(sbyte* p0, sbyte* p1);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int MessageBoxA(HWND__* p0, sbyte* p1, sbyte* p2, uint p3);
@@ -158,6 +165,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HDC__* GetDC(HWND__* p0);
 
+	[DllImport("gdi32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int DeleteDC(HDC__* p0);
@@ -170,6 +178,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int SaveDC(HDC__* p0);
 
+	[DllImport("gdi32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HDC__* CreateCompatibleDC(HDC__* p0);
@@ -186,6 +195,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HBITMAP__* LoadBitmapA(HINSTANCE__* p0, sbyte* p1);
 
+	[DllImport("gdi32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int StretchBlt(HDC__* p0, int p1, int p2, int p3, int p4, HDC__* p5, int p6, int p7, int p8, int p9, uint p10);
@@ -260,6 +270,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int SetScrollInfo(HWND__* p0, int p1, tagSCROLLINFO* p2, int p3);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetClientRect(HWND__* p0, tagRECT* p1);
@@ -340,6 +351,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetWindowPlacement(HWND__* p0, tagWINDOWPLACEMENT* p1);
 
+	[DllImport("gdi32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HBITMAP__* CreateDIBSection(HDC__* p0, tagBITMAPINFO* p1, uint p2, void** p3, void* p4, uint p5);
@@ -361,10 +373,12 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HWND__* GetCapture();
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int EndPaint(HWND__* p0, tagPAINTSTRUCT* p1);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe HDC__* BeginPaint(HWND__* p0, tagPAINTSTRUCT* p1);
@@ -594,7 +608,7 @@ internal partial class Module
 									*pixelOut = (uint)(*unsignedSource) * bscale + bzero;
 								}
 
-								if (*pixelOut > maxP + 32767.0)
+								if (maxP > -4.294967295E+09 && *pixelOut > maxP + 32767.0)
 								{
 									*pixelOut = 0.0;
 								}

@@ -6,6 +6,8 @@
 #include <stdio.h>
 #include <stdlib.h>
 #include <string.h>
+#include <fcntl.h>
+#include <unistd.h>
 
 typedef intptr_t H;
 typedef int (*WNDPROC)(H, unsigned, unsigned, intptr_t);
@@ -172,4 +174,65 @@ int DeleteObject(H object)
 {
 	free(OBJECT(object).bits);
 	return OBJECT(object).kind = 0, 1;
+}
+
+int GetClientRect(H w, RECT *r)
+{
+	r->left = r->top = 0;
+	r->right = windows[w].width;
+	r->bottom = windows[w].height;
+	return 1;
+}
+
+H BeginPaint(H w, PAINTSTRUCT *paint)
+{
+	windows[w].dirty = 0;
+	memset(paint, 0, sizeof *paint);
+	GetClientRect(w, &paint->paint);
+	return paint->hdc = GetDC(w);
+}
+
+int EndPaint(H w, const PAINTSTRUCT *paint) { return ReleaseDC(w, paint->hdc); }
+
+H CreateCompatibleDC(H dc) { return NewObject(DC, 0); }
+
+int DeleteDC(H dc) { return ReleaseDC(0, dc); }
+
+/* A DIB section of 32 bits a pixel, its rows bottom up as in Windows. */
+H CreateDIBSection(H dc, const int *header, unsigned usage, void **bits, H section, unsigned offset)
+{
+	H bitmap = NewObject(BITMAP, 0);
+	OBJECT(bitmap).width = header[1];
+	OBJECT(bitmap).height = header[2];
+	*bits = OBJECT(bitmap).bits = calloc((size_t)header[1] * header[2] + 1, 4);
+	return bitmap;
+}
+
+/* Shows the bitmap selected into the source DC, top row first, a number a pixel: its first byte. */
+int StretchBlt(H dc, int x, int y, int width, int height, H source, int sx, int sy, int sWidth, int sHeight, unsigned rop)
+{
+	H bitmap = OBJECT(source).selected;
+	int w = OBJECT(bitmap).width, h = OBJECT(bitmap).height;
+	printf("window %ld image %dx%d:\n", (long)OBJECT(dc).window, w, h);
+	for (int row = h - 1; row >= 0; row--)
+		for (int column = 0; column < w; column++)
+			printf(column + 1 < w ? "%d " : "%d\n", OBJECT(bitmap).bits[(row * w + column) * 4]);
+	return 1;
+}
+
+int MessageBoxA(H w, const char *text, const char *caption, unsigned type)
+{
+	printf("message box \"%s\": %s\n", caption, text);
+	return 1;
+}
+
+int _open(const char *path, int flags) { return open(path, flags & 3); }
+
+int _close(int file) { return close(file); }
+
+int _filelength(int file)
+{
+	off_t here = lseek(file, 0, SEEK_CUR), end = lseek(file, 0, SEEK_END);
+	lseek(file, here, SEEK_SET);
+	return end;
 }

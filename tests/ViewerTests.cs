@@ -1,4 +1,8 @@
+using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
 using Xunit;
 
 public class ViewerTests
@@ -23,11 +27,62 @@ public class ViewerTests
 		}
 	}
 
+	// Writes a FITS file: its header's cards, then the pixels, big-endian.
+	static string Fits(int bitpix, int width, int height, long[] pixels, params string[] cards)
+	{
+		string header = string.Concat(new[] { "SIMPLE  = T", "BITPIX  = " + bitpix, "NAXIS   = 2", "NAXIS1  = " + width, "NAXIS2  = " + height }.Concat(cards).Concat(new[] { "END" }).Select(card => card.PadRight(80)));
+		var bytes = new List<byte>(Encoding.ASCII.GetBytes(header.PadRight((header.Length + 2879) / 2880 * 2880)));
+		foreach (long pixel in pixels)
+		{
+			for (int shift = bitpix - 8; shift >= 0; shift -= 8)
+			{
+				bytes.Add((byte)(pixel >> shift));
+			}
+		}
+
+		string path = Path.GetTempFileName();
+		File.WriteAllBytes(path, bytes.ToArray());
+		return path;
+	}
+
+	static readonly string EightBit = Fits(8, 3, 2, new long[] { 10, 20, 30, 40, 50, 60 });
+
 	[Fact]
 	public void ClosingTheMainWindowEndsTheProgramAndDestroysTheOthers()
 	{
 		string output = Run("1 16 0 0\n");
 		Assert.Contains("window 1 created: ", output);
-		Assert.EndsWith("window 1 destroyed\n-> 0\nwindow 2 destroyed\n", output);
+		Assert.Contains("window 1 destroyed\n-> 0\nwindow 2 destroyed\n", output);
+	}
+
+	[Fact]
+	public void AnImageIsShownFromBlackAtItsMinimumToWhiteAtItsMaximum()
+	{
+		Assert.Contains("window 1 image 3x2:\n153 204 255\n0 51 102\n", Run("", EightBit));
+	}
+
+	[Fact]
+	public void BrightenShowsTheImageBrighter()
+	{
+		Assert.Contains("-> 0\nwindow 1 image 3x2:\n163 214 255\n10 61 112\n", Run("1 273 0 3\n", EightBit));
+	}
+
+	[Theory]
+	[InlineData(16, new long[] { -100, 0, 100 }, "BZERO   = 32768", "0 127 255")]
+	[InlineData(16, new long[] { 10000, 25000, 40000 }, "BSCALE  = 2.0", "0 127 255")]
+	[InlineData(32, new long[] { 16909060, -70000, 70000 }, "COMMENT", "255 0 2")]
+	public void PixelsAreReadByTheirBitpixScaleAndZero(int bitpix, long[] pixels, string card, string shown)
+	{
+		Assert.Contains("image 3x1:\n" + shown + "\n", Run("", Fits(bitpix, 3, 1, pixels, card)));
+	}
+
+	[Fact]
+	public void AFileThatIsNotFitsGivesAMessageAndNoImage()
+	{
+		string text = Path.GetTempFileName();
+		File.WriteAllText(text, "SIMPLE is not a FITS image, but this text is longer than one card of eighty characters.");
+		string output = Run("", text);
+		Assert.Contains("message box \"FITS View\": " + text + " is not a FITS image", output);
+		Assert.DoesNotContain("image 3", output);
 	}
 }
