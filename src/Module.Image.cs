@@ -90,6 +90,7 @@ internal partial class Module
 		TheBitmap = CreateDIBSection(null, &info, 0u, &bits, null, 0u);
 		TheBitmapBits = (uint*)bits;
 		OnBrightnessChange();
+		SendHeader();
 	}
 
 	// Whether the card's keyword, its first 8 columns, is this one.
@@ -173,6 +174,18 @@ internal partial class Module
 
 	public static unsafe void OnCommand(HWND__* button)
 	{
+		if (button == bViewHeader)
+		{
+			ShowHeader();
+			return;
+		}
+
+		if (button == bHideHeader)
+		{
+			HideHeader();
+			return;
+		}
+
 		if (button == bBrighten || button == bDim)
 		{
 			double change = button == bBrighten ? -BrightnessInc : BrightnessInc;

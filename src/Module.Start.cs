@@ -86,6 +86,9 @@ internal partial class Module
 		bNormal = CreateButton("Normal", 200, 1342177280u);
 		bContrastUp = CreateButton("Contrast up", 300, 1342177280u);
 		bContrastDown = CreateButton("Contrast down", 400, 1342177280u);
+		bViewHeader = CreateButton("View header", 500, 1342177280u);
+		bHideHeader = CreateButton("Hide header", 500, 1073741824u);
+		AppendMenuA(GetSystemMenu(HeaderWindow, 0), 0u, 16u, AnsiText("About"));
 		if (args.Length > 0)
 		{
 			DoRead(args[0]);

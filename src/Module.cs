@@ -266,6 +266,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetWindowLongA(HWND__* p0, int p1);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int SetScrollInfo(HWND__* p0, int p1, tagSCROLLINFO* p2, int p3);
@@ -287,14 +288,17 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int SetScrollPos(HWND__* p0, int p1, int p2, int p3);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetScrollInfo(HWND__* p0, int p1, tagSCROLLINFO* p2);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int SendMessageTimeoutA(HWND__* p0, uint p1, uint p2, nint p3, uint p4, uint p5, uint* p6);
 
+	[DllImport("gdi32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int TextOutA(HDC__* p0, int p1, int p2, sbyte* p3, int p4);
@@ -303,6 +307,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int GetTextExtentPoint32A(HDC__* p0, sbyte* p1, int p2, tagSIZE* p3);
 
+	[DllImport("msvcrt.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe uint strlen(sbyte* p0);
@@ -391,6 +396,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int TrackPopupMenu(HMENU__* p0, uint p1, int p2, int p3, int p4, HWND__* p5, tagRECT* p6);
 
+	[DllImport("user32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int AppendMenuA(HMENU__* p0, uint p1, uint p2, sbyte* p3);

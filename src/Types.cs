@@ -122,6 +122,13 @@ public struct tagBITMAPINFO
 	public uint bmiColors;
 }
 
+public unsafe struct tagCOPYDATASTRUCT
+{
+	public nuint dwData;
+	public uint cbData;
+	public void* lpData;
+}
+
 public struct tagWINDOWPLACEMENT { }
 public struct _SECURITY_ATTRIBUTES { }
 public struct _OSVERSIONINFOA { }

@@ -15,15 +15,16 @@ typedef struct { int left, top, right, bottom; } RECT;
 typedef struct { H hwnd; unsigned message, wParam; intptr_t lParam; unsigned time; int x, y; } MSG;
 typedef struct { unsigned style; WNDPROC proc; int extra[2]; H instance, icon, cursor, brush; const char *menu, *name; } WNDCLASSA;
 typedef struct { H hdc; int erase; RECT paint; int restore, incUpdate; char reserved[32]; } PAINTSTRUCT;
+typedef struct { unsigned size, mask; int min, max; unsigned page; int pos, track; } SCROLLINFO;
 typedef struct { int height, ascent, descent, internalLeading, externalLeading, averageWidth, rest[5]; char chars[9]; } TEXTMETRICA;
 
 static struct { char name[64]; WNDPROC proc; } classes[16];
 static int classCount;
 static char messageNames[16][64];
 static int messageNameCount;
-static struct { int alive, visible, dirty; WNDPROC proc; unsigned exStyle; int x, y, width, height; } windows[64];
+static struct { int alive, visible, dirty; WNDPROC proc; unsigned exStyle; int x, y, width, height; H menu; SCROLLINFO bars[2]; } windows[64];
 static int windowCount;
-enum { DC = 1, BITMAP, STOCK };
+enum { DC = 1, BITMAP, STOCK, MENU };
 static struct { int kind; H window, selected; int width, height; unsigned char *bits; } objects[256];
 static int quit, fromInput;
 
@@ -235,4 +236,46 @@ int _filelength(int file)
 	off_t here = lseek(file, 0, SEEK_CUR), end = lseek(file, 0, SEEK_END);
 	lseek(file, here, SEEK_SET);
 	return end;
+}
+
+int SendMessageTimeoutA(H w, unsigned message, unsigned wParam, intptr_t lParam, unsigned flags, unsigned timeout, unsigned *result)
+{
+	*result = Send(w, message, wParam, lParam);
+	return 1;
+}
+
+int SetScrollInfo(H w, int bar, const SCROLLINFO *scroll, int redraw)
+{
+	SCROLLINFO *kept = &windows[w].bars[bar];
+	if (scroll->mask & 1) kept->min = scroll->min, kept->max = scroll->max;
+	if (scroll->mask & 2) kept->page = scroll->page;
+	if (scroll->mask & 4) kept->pos = scroll->pos;
+	return kept->pos;
+}
+
+int GetScrollInfo(H w, int bar, SCROLLINFO *scroll)
+{
+	unsigned size = scroll->size, mask = scroll->mask;
+	*scroll = windows[w].bars[bar];
+	scroll->size = size;
+	scroll->mask = mask;
+	return 1;
+}
+
+H GetSystemMenu(H w, int revert)
+{
+	if (!windows[w].menu) windows[w].menu = NewObject(MENU, w);
+	return windows[w].menu;
+}
+
+int AppendMenuA(H menu, unsigned flags, unsigned id, const char *text)
+{
+	printf("window %ld menu item %u added: \"%s\"\n", (long)OBJECT(menu).window, id, text);
+	return 1;
+}
+
+int TextOutA(H dc, int x, int y, const char *text, int length)
+{
+	printf("window %ld text %d,%d: %.*s\n", (long)OBJECT(dc).window, x, y, length, text);
+	return 1;
 }

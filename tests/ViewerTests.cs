@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -47,6 +48,9 @@ public class ViewerTests
 
 	static readonly string EightBit = Fits(8, 3, 2, new long[] { 10, 20, 30, 40, 50, 60 });
 
+	// 46 cards: the header window (15 rows of 60 columns) scrolls to row 31 and column 20 at most.
+	static readonly string LongHeader = Fits(8, 1, 1, new long[] { 0 }, Enumerable.Range(0, 40).Select(card => "COMMENT card " + card + " of forty, long enough to scroll").ToArray());
+
 	[Fact]
 	public void ClosingTheMainWindowEndsTheProgramAndDestroysTheOthers()
 	{
@@ -84,5 +88,35 @@ public class ViewerTests
 		string output = Run("", text);
 		Assert.Contains("message box \"FITS View\": " + text + " is not a FITS image", output);
 		Assert.DoesNotContain("image 3", output);
+	}
+
+	[Fact]
+	public void ViewHeaderShowsItsCardsAndALineDownTheNextRows()
+	{
+		string output = Run("1 273 0 8\n2 277 1 0\n1 273 0 9\n", LongHeader);
+		Assert.Contains("window 2 shown\n-> 0\nwindow 2 text 0,0: SIMPLE  = T", output);
+		Assert.Contains("window 2 text 0,224: COMMENT card 9 of", output);
+		Assert.Contains("-> 0\nwindow 2 text 0,0: BITPIX  = 8", output);
+		Assert.Contains("window 2 hidden\nwindow 8 shown\nwindow 9 hidden\n", output);
+	}
+
+	[Fact]
+	public void TheHeaderScrollsNoFurtherThanItsEnds()
+	{
+		string[] shown = Run("1 273 0 8\n2 277 6 0\n2 277 0 0\n2 277 7 0\n2 277 1 0\n2 276 7 0\n2 276 1 0\n", LongHeader).Split(new[] { "-> 0\n" }, StringSplitOptions.None);
+		Assert.StartsWith("window 2 text 0,0: SIMPLE", shown[3]);
+		Assert.StartsWith("window 2 text 0,0: COMMENT card 26 of", shown[4]);
+		Assert.StartsWith("window 2 text 0,0: COMMENT card 26 of", shown[5]);
+		Assert.Contains("window 2 text 0,224: END", shown[5]);
+		Assert.StartsWith("window 2 text 0,0: orty, long enough to scroll", shown[7]);
+	}
+
+	[Fact]
+	public void TheHeaderWindowAnswersAboutAndItsRegisteredMessage()
+	{
+		string output = Run("2 274 16 0\n2 49152 0 0\n");
+		Assert.Contains("window 2 menu item 16 added: \"About\"", output);
+		Assert.Contains("message box \"About FITS View\": ", output);
+		Assert.Contains("-> 49152\n", output);
 	}
 }
