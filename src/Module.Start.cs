@@ -89,6 +89,8 @@ internal partial class Module
 		bViewHeader = CreateButton("View header", 500, 1342177280u);
 		bHideHeader = CreateButton("Hide header", 500, 1073741824u);
 		AppendMenuA(GetSystemMenu(HeaderWindow, 0), 0u, 16u, AnsiText("About"));
+		ToolTipWindow = CreateWindowExA(0u, AnsiText("STATIC"), AnsiText(""), 2155872256u, 0, 0, 80, 20, MainWindow, null, null, null);
+		AppendMenuA(GetSystemMenu(MainWindow, 0), 0u, 32u, AnsiText("On top"));
 		if (args.Length > 0)
 		{
 			DoRead(args[0]);
@@ -129,6 +131,25 @@ internal partial class Module
 				return 0;
 			case 273u:
 				OnCommand((HWND__*)lp);
+				return 0;
+			case 274u:
+				if ((wp & 65520u) == 32u)
+				{
+					OnOnTop();
+					return 0;
+				}
+
+				break;
+			case 512u:
+				OnMouseMove(PointOf(lp));
+				return 0;
+			case 513u:
+				SetCapture(MainWindow);
+				OnLButtonDown(PointOf(lp));
+				return 0;
+			case 514u:
+				ReleaseCapture();
+				ShowWindow(ToolTipWindow, 0);
 				return 0;
 		}
 

@@ -279,3 +279,52 @@ int TextOutA(H dc, int x, int y, const char *text, int length)
 	printf("window %ld text %d,%d: %.*s\n", (long)OBJECT(dc).window, x, y, length, text);
 	return 1;
 }
+
+static H capture;
+
+H SetCapture(H w)
+{
+	H was = capture;
+	capture = w;
+	return was;
+}
+
+H GetCapture(void) { return capture; }
+
+int ReleaseCapture(void) { return capture = 0, 1; }
+
+int ClientToScreen(H w, int *point)
+{
+	point[0] += windows[w].x;
+	point[1] += windows[w].y;
+	return 1;
+}
+
+int SetWindowTextA(H w, const char *text)
+{
+	printf("window %ld title: %s\n", (long)w, text);
+	return 1;
+}
+
+int GetWindowLongA(H w, int index) { return index == -20 ? (int)windows[w].exStyle : 0; }
+
+/* The z-order for HWND_TOPMOST (-1) and HWND_NOTOPMOST (-2), and SWP_SHOWWINDOW; where a window
+   stands is not shown. */
+int SetWindowPos(H w, H after, int x, int y, int width, int height, unsigned flags)
+{
+	if (!(flags & 4) && (after == -1 || after == -2))
+	{
+		windows[w].exStyle = after == -1 ? windows[w].exStyle | 8 : windows[w].exStyle & ~8u;
+		printf("window %ld %s\n", (long)w, after == -1 ? "topmost" : "not topmost");
+	}
+	if (flags & 64) ShowWindow(w, 5);
+	return 1;
+}
+
+unsigned CheckMenuItem(H menu, unsigned id, unsigned flags)
+{
+	printf("window %ld menu item %u %s\n", (long)OBJECT(menu).window, id, flags & 8 ? "checked" : "unchecked");
+	return 0;
+}
+
+char *_gcvt(double value, int digits, char *text) { return gcvt(value, digits, text); }

@@ -56,7 +56,7 @@ public class ViewerTests
 	{
 		string output = Run("1 16 0 0\n");
 		Assert.Contains("window 1 created: ", output);
-		Assert.Contains("window 1 destroyed\n-> 0\nwindow 2 destroyed\n", output);
+		Assert.Contains("window 1 destroyed\n-> 0\nwindow 10 destroyed\nwindow 2 destroyed\n", output);
 	}
 
 	[Fact]
@@ -118,5 +118,20 @@ public class ViewerTests
 		Assert.Contains("window 2 menu item 16 added: \"About\"", output);
 		Assert.Contains("message box \"About FITS View\": ", output);
 		Assert.Contains("-> 49152\n", output);
+	}
+
+	[Fact]
+	public void TheHeldButtonShowsThePixelUnderItAndNothingOnceReleased()
+	{
+		string output = Run("1 513 1 0\n1 512 1 " + (300 << 16 | 630) + "\n1 514 0 0\n1 512 1 0\n", EightBit);
+		Assert.Contains("window 10 title: 40\nwindow 10 shown\n-> 0\nwindow 10 title: 30\n-> 0\nwindow 10 hidden\n-> 0\n-> 0\n", output);
+	}
+
+	[Fact]
+	public void OnTopTwiceMakesTheMainWindowTopmostThenNot()
+	{
+		string output = Run("1 274 32 0\n1 274 32 0\n");
+		Assert.Contains("window 1 menu item 32 added: \"On top\"", output);
+		Assert.Contains("window 1 topmost\nwindow 1 menu item 32 checked\n-> 0\nwindow 1 not topmost\nwindow 1 menu item 32 unchecked\n-> 0\n", output);
 	}
 }
