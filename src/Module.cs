@@ -53,6 +53,7 @@ internal partial class Module
 	[SuppressUnmanagedCodeSecurity]
 	public static extern uint GetLastError();
 
+	[DllImport("kernel32.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int InterlockedIncrement(int* p0);
@@ -931,8 +932,8 @@ internal partial class Module
 	[SpecialName]
 	public static unsafe ATL.aw* CopyString(ATL.aw* target, ATL.aw* strSrc)
 	{
-		CStringData* data = (CStringData*)(*(int*)strSrc - 16);
-		*(int*)target = (int)((nint)ff(data) + 16);
+		CStringData* data = (CStringData*)(*(nint*)strSrc - sizeof(CStringData));
+		*(nint*)target = (nint)ff(data) + sizeof(CStringData);
 		return target;
 	}
 

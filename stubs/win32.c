@@ -328,3 +328,18 @@ unsigned CheckMenuItem(H menu, unsigned id, unsigned flags)
 }
 
 char *_gcvt(double value, int digits, char *text) { return gcvt(value, digits, text); }
+
+int InterlockedIncrement(int *value) { return __atomic_add_fetch(value, 1, __ATOMIC_SEQ_CST); }
+
+/* An MFC exception that nothing catches ends the program. */
+void AfxThrowMemoryException(void)
+{
+	fprintf(stderr, "CMemoryException thrown\n");
+	exit(3);
+}
+
+void AfxThrowOleException(int code)
+{
+	fprintf(stderr, "COleException thrown: 0x%08X\n", (unsigned)code);
+	exit(3);
+}
