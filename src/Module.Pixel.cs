@@ -1,5 +1,3 @@
-using System;
-
 // Module: the pixel value under the held left button.
 internal partial class Module
 {
