@@ -67,6 +67,12 @@ internal partial class Module
 		WholeHeader[headerLength] = 0;
 		int dataStart = (headerLength + 2879) / 2880 * 2880;
 		uint pixels = imageSzH * imageSzV * planes;
+		if ((double)imageSzH * imageSzV * planes * 8.0 + 8.0 > uint.MaxValue)
+		{
+			MessageBoxA(MainWindow, AnsiText(fileName + " is too large to show"), AnsiText("FITS View"), 0u);
+			return;
+		}
+
 		gDataSize = (uint)Math.Max(0L, Math.Min((long)pixels * realbytepix, length - dataStart));
 		gPixelBuffer = AllocateMemory(gDataSize + 1u);
 		Buffer.MemoryCopy(contents + dataStart, gPixelBuffer, gDataSize, gDataSize);

@@ -617,7 +617,7 @@ internal partial class Module
 								}
 								else
 								{
-									*pixelOut = (uint)(*unsignedSource) * bscale + bzero;
+									*pixelOut = *signedSource * bscale + bzero;
 								}
 
 								if (maxP > -4.294967295E+09 && *pixelOut > maxP + 32767.0)

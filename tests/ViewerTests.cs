@@ -73,7 +73,7 @@ public class ViewerTests
 
 	[Theory]
 	[InlineData(16, new long[] { -100, 0, 100 }, "BZERO   = 32768", "0 127 255")]
-	[InlineData(16, new long[] { 10000, 25000, 40000 }, "BSCALE  = 2.0", "0 127 255")]
+	[InlineData(16, new long[] { -1000, 250, 1500 }, "BSCALE  = 2.0", "0 127 255")]
 	[InlineData(32, new long[] { 16909060, -70000, 70000 }, "COMMENT", "255 0 2")]
 	public void PixelsAreReadByTheirBitpixScaleAndZero(int bitpix, long[] pixels, string card, string shown)
 	{
@@ -81,13 +81,15 @@ public class ViewerTests
 	}
 
 	[Fact]
-	public void AFileThatIsNotFitsGivesAMessageAndNoImage()
+	public void AFileThatIsNotFitsOrTooLargeGivesAMessageAndNoImage()
 	{
 		string text = Path.GetTempFileName();
 		File.WriteAllText(text, "SIMPLE is not a FITS image, but this text is longer than one card of eighty characters.");
 		string output = Run("", text);
 		Assert.Contains("message box \"FITS View\": " + text + " is not a FITS image", output);
 		Assert.DoesNotContain("image 3", output);
+		string large = Fits(8, 32768, 32768, new long[] { 0 });
+		Assert.Contains("message box \"FITS View\": " + large + " is too large to show", Run("", large));
 	}
 
 	[Fact]
