@@ -4,8 +4,8 @@ using ATL;
 // Module: ATL's string data.
 internal partial class Module
 {
-	// ATL's CloneData: a string that is not locked is shared, one reference more; a locked one is copied.
-	public static unsafe CStringData* ff(CStringData* data)
+	// A string that is not locked is shared, one reference more; a locked one is copied.
+	public static unsafe CStringData* CloneData(CStringData* data)
 	{
 		if (data->nRefs >= 0)
 		{

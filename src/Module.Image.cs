@@ -113,8 +113,8 @@ internal partial class Module
 		return true;
 	}
 
-	// BITPIX 32: big-endian signed 32-bit integers, in the form of ConvertShortPixels.
-	public static unsafe void fa(int count, void* buffer)
+	// BITPIX 32: big-endian signed 32-bit integers.
+	public static unsafe void ConvertLongPixels(int count, void* buffer)
 	{
 		double* pixelOut = gDoubleBuffer;
 		byte* source = (byte*)buffer;

@@ -59,11 +59,11 @@ internal partial class Module
 	public static int HeaderOn;
 
 	public static ushort headRow;
-	public static uint dq;
+	public static uint FitsViewMessage;
 	public static int cxChar;
 	public static int cyChar;
-	public static int dk;
-	public static int du;
+	public static int cxClient;
+	public static int cyClient;
 	public static int linesClient;
 	public static int charsClient;
 
@@ -74,7 +74,7 @@ internal partial class Module
 	{
 		InitDefaultFont();
 		ResetHeaderRow();
-		dq = RegisterWindowMessageA(AnsiText("FitsViewMessage"));
+		FitsViewMessage = RegisterWindowMessageA(AnsiText("FitsViewMessage"));
 		MainProcedure = MainWndProc;
 		HeaderProcedure = HeaderWndProc;
 		RegisterWindowClass("FitsView", MainProcedure);

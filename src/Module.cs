@@ -666,7 +666,7 @@ internal partial class Module
 				ConvertShortPixels((int)gDataSize, gPixelBuffer);
 				break;
 			case 32:
-				fa((int)gDataSize, gPixelBuffer);
+				ConvertLongPixels((int)gDataSize, gPixelBuffer);
 				break;
 		}
 	}
@@ -879,10 +879,10 @@ internal partial class Module
 				FirstInstanceH();
 				return 0;
 			case 5u:
-				dk = (short)lp;
-				du = (short)((uint)lp >> 16);
-				linesClient = du / cyChar;
-				charsClient = dk / cxChar;
+				cxClient = (short)lp;
+				cyClient = (short)((uint)lp >> 16);
+				linesClient = cyClient / cyChar;
+				charsClient = cxClient / cxChar;
 				OnSizeH();
 				return 0;
 			case 15u:
@@ -921,19 +921,19 @@ internal partial class Module
 				return 0;
 		}
 
-		if (nMsg == dq)
+		if (nMsg == FitsViewMessage)
 		{
-			return (int)dq;
+			return (int)FitsViewMessage;
 		}
 
 		return DefWindowProcA(Wnd, nMsg, wp, lp);
 	}
 
 	[SpecialName]
-	public static unsafe ATL.aw* CopyString(ATL.aw* target, ATL.aw* strSrc)
+	public static unsafe CSimpleStringT* CopyString(CSimpleStringT* target, CSimpleStringT* strSrc)
 	{
 		CStringData* data = (CStringData*)(*(nint*)strSrc - sizeof(CStringData));
-		*(nint*)target = (nint)ff(data) + sizeof(CStringData);
+		*(nint*)target = (nint)CloneData(data) + sizeof(CStringData);
 		return target;
 	}
 

@@ -139,7 +139,7 @@ public struct CGdiObject { }
 
 namespace ATL
 {
-	public unsafe struct aw
+	public unsafe struct CSimpleStringT
 	{
 		public sbyte* m_pszData;
 	}

@@ -18,8 +18,8 @@ public unsafe class StringTests
 	public void CopyingAStringSharesItsData()
 	{
 		CStringData* data = NewData("M31", 1);
-		aw source = new aw { m_pszData = (sbyte*)(data + 1) };
-		aw target;
+		CSimpleStringT source = new CSimpleStringT { m_pszData = (sbyte*)(data + 1) };
+		CSimpleStringT target;
 		Module.CopyString(&target, &source);
 		Assert.True(target.m_pszData == source.m_pszData);
 		Assert.Equal(2, data->nRefs);
@@ -29,8 +29,8 @@ public unsafe class StringTests
 	public void CopyingALockedStringGivesItsOwnCopy()
 	{
 		CStringData* data = NewData("M31", -1);
-		aw source = new aw { m_pszData = (sbyte*)(data + 1) };
-		aw target;
+		CSimpleStringT source = new CSimpleStringT { m_pszData = (sbyte*)(data + 1) };
+		CSimpleStringT target;
 		Module.CopyString(&target, &source);
 		Assert.False(target.m_pszData == source.m_pszData);
 		Assert.Equal("M31", new string(target.m_pszData));
