@@ -13,7 +13,7 @@ internal partial class Module
 			return data;
 		}
 
-		CStringData* copy = (CStringData*)AllocateMemory((uint)(sizeof(CStringData) + data->nDataLength + 1));
+		CStringData* copy = (CStringData*)malloc((uint)(sizeof(CStringData) + data->nDataLength + 1));
 		if (copy == null)
 		{
 			ThrowOutOfMemory();

@@ -60,10 +60,10 @@ internal partial class Module
 		tagCOPYDATASTRUCT* copyData = (tagCOPYDATASTRUCT*)lp;
 		if (CopyDataBufferH != null)
 		{
-			FreeMemory(CopyDataBufferH);
+			free(CopyDataBufferH);
 		}
 
-		CopyDataBufferH = (sbyte*)AllocateMemory(copyData->cbData + 1u);
+		CopyDataBufferH = (sbyte*)malloc(copyData->cbData + 1u);
 		Buffer.MemoryCopy(copyData->lpData, CopyDataBufferH, copyData->cbData, copyData->cbData);
 		headRow = (ushort)(copyData->cbData / 80u);
 		OnSizeH();

@@ -17,12 +17,12 @@ internal partial class Module
 	{
 		int file = _open(AnsiText(fileName), 32768);
 		int length = file < 0 ? 0 : _filelength(file);
-		sbyte* contents = (sbyte*)AllocateMemory((uint)length + 1u);
+		sbyte* contents = (sbyte*)malloc((uint)length + 1u);
 		read(file, contents, (uint)length);
 		_close(file);
 		if (length < 80 || CheckIdentifier(contents, contents + 8, contents + 10) == 0)
 		{
-			FreeMemory(contents);
+			free(contents);
 			MessageBoxA(MainWindow, AnsiText(fileName + " is not a FITS image"), AnsiText("FITS View"), 0u);
 			return;
 		}
@@ -62,7 +62,7 @@ internal partial class Module
 		}
 
 		int headerLength = (int)(card - contents) + (card + 80 <= contents + length ? 80 : 0);
-		WholeHeader = (sbyte*)AllocateMemory((uint)headerLength + 1u);
+		WholeHeader = (sbyte*)malloc((uint)headerLength + 1u);
 		Buffer.MemoryCopy(contents, WholeHeader, headerLength, headerLength);
 		WholeHeader[headerLength] = 0;
 		int dataStart = (headerLength + 2879) / 2880 * 2880;
@@ -74,9 +74,9 @@ internal partial class Module
 		}
 
 		gDataSize = (uint)Math.Max(0L, Math.Min((long)pixels * realbytepix, length - dataStart));
-		gPixelBuffer = AllocateMemory(gDataSize + 1u);
+		gPixelBuffer = malloc(gDataSize + 1u);
 		Buffer.MemoryCopy(contents + dataStart, gPixelBuffer, gDataSize, gDataSize);
-		gDoubleBuffer = (double*)AllocateMemory(pixels * 8u + 8u);
+		gDoubleBuffer = (double*)malloc(pixels * 8u + 8u);
 		for (uint pixel = 0u; pixel < pixels; pixel++)
 		{
 			gDoubleBuffer[pixel] = 0.0;

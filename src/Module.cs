@@ -7,10 +7,12 @@ using ATL;
 
 internal partial class Module
 {
+	[DllImport("msvcrt.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void* malloc(uint p0);
 
+	[DllImport("msvcrt.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe void free(void* p0);
@@ -65,16 +67,6 @@ internal partial class Module
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
 	[SuppressUnmanagedCodeSecurity]
 	public static extern unsafe int DeleteGdiObject(CGdiObject* p0);
-
-	[DllImport("msvcrt.dll", EntryPoint = "malloc")]
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void* AllocateMemory(uint p0);
-
-	[DllImport("msvcrt.dll", EntryPoint = "free")]
-	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
-	[SuppressUnmanagedCodeSecurity]
-	public static extern unsafe void FreeMemory(void* p0);
 
 	[DllImport("msvcrt.dll")]
 	[MethodImpl(MethodImplOptions.PreserveSig | MethodImplOptions.Unmanaged)]
@@ -675,32 +667,32 @@ internal partial class Module
 	{
 		if (gPixelBuffer != null)
 		{
-			FreeMemory(gPixelBuffer);
+			free(gPixelBuffer);
 		}
 
 		if (gDoubleBuffer != null)
 		{
-			FreeMemory(gDoubleBuffer);
+			free(gDoubleBuffer);
 		}
 
 		if (WholeHeader != null)
 		{
-			FreeMemory(WholeHeader);
+			free(WholeHeader);
 		}
 
 		if (WholeFile != null)
 		{
-			FreeMemory(WholeFile);
+			free(WholeFile);
 		}
 
 		if (CopyDataBuffer != null)
 		{
-			FreeMemory(CopyDataBuffer);
+			free(CopyDataBuffer);
 		}
 
 		if (CopyDataBufferH != null)
 		{
-			FreeMemory(CopyDataBufferH);
+			free(CopyDataBufferH);
 		}
 
 		if (TheBitmap != null)
@@ -715,7 +707,7 @@ internal partial class Module
 
 		if (aHeaderRec != null)
 		{
-			FreeMemory(aHeaderRec);
+			free(aHeaderRec);
 			aHeaderRec = null;
 		}
 
