@@ -485,7 +485,7 @@ internal partial class Module
 
 	public static void ResetHeaderRow()
 	{
-		headRow = (ushort)HEADERSIZE;
+		headRow = HEADERSIZE;
 	}
 
 	public static unsafe int CheckIdentifier(sbyte* identifier, sbyte* assignment, sbyte* head_value)
@@ -534,7 +534,7 @@ internal partial class Module
 								}
 
 								remaining = remaining - 1u;
-								value = (uint)(*source);
+								value = *source;
 								*pixelOut = value;
 								if (value > maxP)
 								{
@@ -574,7 +574,6 @@ internal partial class Module
 		uint plane;
 		short* signedSource;
 		uint remaining = count > 0 ? (uint)count / 2u : 0u;
-		ushort* unsignedSource = (ushort*)buffer;
 		signedSource = (short*)buffer;
 		swab((sbyte*)buffer, (sbyte*)buffer, count);
 		if (bscale == 0.0)
@@ -603,15 +602,7 @@ internal partial class Module
 								}
 
 								remaining = remaining - 1u;
-								if (bzero != 0.0)
-								{
-									*pixelOut = *signedSource * bscale + bzero;
-								}
-								else
-								{
-									*pixelOut = *signedSource * bscale + bzero;
-								}
-
+								*pixelOut = *signedSource * bscale + bzero;
 								if (maxP > -4.294967295E+09 && *pixelOut > maxP + 32767.0)
 								{
 									*pixelOut = 0.0;
@@ -628,7 +619,6 @@ internal partial class Module
 								}
 
 								sumPV = *pixelOut + sumPV;
-								unsignedSource += 1;
 								signedSource += 1;
 								pixelOut += 1;
 								column = column + 1u;
@@ -648,8 +638,7 @@ internal partial class Module
 	{
 		minP = 4.294967295E+09;
 		maxP = 0.0;
-		int bitsPerPixel = realbitpix;
-		switch (bitsPerPixel)
+		switch (realbitpix)
 		{
 			case 8:
 				ConvertBytePixels((int)gDataSize, gPixelBuffer);
@@ -814,18 +803,17 @@ internal partial class Module
 		}
 
 		HMENU__* systemMenu = GetSystemMenu(MainWindow, 0);
-		int menuItem = 32;
-		int checkFlags;
+		uint checkFlags;
 		if (topmost == 0)
 		{
-			checkFlags = 8;
+			checkFlags = 8u;
 		}
 		else
 		{
-			checkFlags = 0;
+			checkFlags = 0u;
 		}
 
-		CheckMenuItem(systemMenu, (uint)menuItem, (uint)checkFlags);
+		CheckMenuItem(systemMenu, 32u, checkFlags);
 	}
 
 	public static unsafe int OnBrightnessChange()
@@ -839,8 +827,8 @@ internal partial class Module
 		NewBitmapData = 1;
 		BrightnessInc = (ScaleBrightness - ScaleContrast) / ((float)(4.0 / realbytepix) * 6.0);
 		ContrastInc = BrightnessInc;
-		BrightnessInc = System.Math.Abs(BrightnessInc);
-		ContrastInc = System.Math.Abs(ContrastInc);
+		BrightnessInc = Math.Abs(BrightnessInc);
+		ContrastInc = Math.Abs(ContrastInc);
 		if (ContrastInc == 0.0)
 		{
 			ContrastInc = 10.0;
@@ -851,7 +839,7 @@ internal partial class Module
 			BrightnessInc = 10.0;
 		}
 
-		InvalidateRect(MainWindow, (tagRECT*)0, 1);
+		InvalidateRect(MainWindow, null, 1);
 		return 1;
 	}
 
@@ -887,8 +875,7 @@ internal partial class Module
 				return OnCopyDataH(lp);
 			case 274u:
 			{
-				uint command = wp & 65520u;
-				switch (command)
+				switch (wp & 65520u)
 				{
 					case 16u:
 						OnAbout();
@@ -921,7 +908,6 @@ internal partial class Module
 		return DefWindowProcA(Wnd, nMsg, wp, lp);
 	}
 
-	[SpecialName]
 	public static unsafe CSimpleStringT* CopyString(CSimpleStringT* target, CSimpleStringT* strSrc)
 	{
 		CStringData* data = (CStringData*)(*(nint*)strSrc - sizeof(CStringData));
